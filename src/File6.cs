@@ -1,0 +1,10 @@
+public class ButtonEvent
+{
+	public int eventID;
+	public PhantomPoint p;
+	
+	public ButtonEvent()
+	{
+	}
+	
+}

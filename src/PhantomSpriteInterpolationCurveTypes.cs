@@ -1,0 +1,5 @@
+public enum PhantomSpriteInterpolationCurveTypes {
+	NONE,
+	EXPONENTIAL,
+	SWAPPED_EXPONENTIAL
+}

@@ -1,0 +1,4 @@
+public enum StretchMode {
+	NONE,
+	FILL_SCREEN
+}
