@@ -123,7 +123,7 @@ public class PhantomSpriteQueuedAction {
 		this.interpParam2 = interpParam2;
 		this.interpolationType = interpolationType;
 	}
-	public void InitTileMapAnimationAction(float startTime, int startTile, int endTile, float fps, PhantomSpriteInterpolationCurveTypes interpolationType, float interpParam1, float interpParam2, int loopCount, int framesInOneLoop, int loopFrameOffset, bool backwards) {
+	public void InitTileMapAnimationAction(float startTime, int startTile, int endTile, float fps, PhantomSpriteInterpolationCurveTypes interpolationType, float interpParam1, float interpParam2, int loopCount, int framesInOneLoop, int loopFrameOffset, bool backwards = false) {
 		int actualNumFrames = endTile - startTile;
 		
 		if (endTile < startTile) {

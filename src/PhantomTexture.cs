@@ -44,12 +44,12 @@ public class PhantomTexture {
 		gameRenderer = gr;
 	}
 
-	public void DrawMid(float x, float y, RenderTransform rt) {
+	public void DrawMid(float x, float y, RenderTransform rt = null) {
 		PhantomRect r = new PhantomRect(x - GetWidth() / 2, y - GetHeight() / 2, GetWidth(), GetHeight());
 		gameRenderer.DrawImage(texture, r, uvRect, rt);
 	}
 
-	public void DrawMid(PhantomPoint mid, RenderTransform rt) {
+	public void DrawMid(PhantomPoint mid, RenderTransform rt = null) {
 		DrawMid(mid.x, mid.y, rt);
 	}
 
@@ -58,7 +58,7 @@ public class PhantomTexture {
 		gameRenderer.DrawImage(texture, r, uvRect, rt);
 	}
 
-	public void Draw(PhantomRect drawRect, RenderTransform rt) {
+	public void Draw(PhantomRect drawRect, RenderTransform rt = null) {
 		gameRenderer.DrawImage(texture, drawRect, uvRect, rt);
 	}
 	

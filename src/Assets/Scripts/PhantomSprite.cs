@@ -507,21 +507,21 @@ public class PhantomSprite
                     case PhantomSpriteQueuedActionTypes.FADE_IN_SOUND:
                         if (action.bLoopSample)
                         {
-                            action.sample.SetFadeIn(action.sampleFadeDuration, action.endSampleVolume, PhantomSample.FadeInFlags.FADE_IN_LOOPING);
+                            action.sample.SetFadeIn(action.sampleFadeDuration, action.endSampleVolume, PhantomSample.PS_AUTO_LOOP);
                         }
                         else
                         {
-                            action.sample.SetFadeIn(action.sampleFadeDuration, action.endSampleVolume, PhantomSample.FadeInFlags.FADE_IN_PLAY_ONCE);
+                            action.sample.SetFadeIn(action.sampleFadeDuration, action.endSampleVolume, PhantomSample.PS_AUTO_PLAY);
                         }
                         break;
                     case PhantomSpriteQueuedActionTypes.FADE_OUT_SOUND:
                         if (action.bPauseSampleAfterFade)
                         {
-                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.FadeOutFlags.FADE_OUT_STOP);
+                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.PS_PAUSE_AFTER_FADE);
                         }
                         else
                         {
-                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.FadeOutFlags.FADE_OUT_RELEASE);
+                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.PS_STOP_AFTER_FADE);
                         }
                         break;
                     case PhantomSpriteQueuedActionTypes.CHANGE_TEXT:

@@ -1,0 +1,12 @@
+// Stand-in for LitJson's JsonWriter and IJsonWrapper, which src/LitJsonAnon names.
+// No registry serves LitJson and no member of either is called, so both are empty.
+namespace LitJson
+{
+    public class JsonWriter
+    {
+    }
+
+    public interface IJsonWrapper
+    {
+    }
+}
