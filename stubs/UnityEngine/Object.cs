@@ -186,7 +186,9 @@ namespace UnityEngine
 			if (m_bDestroyed)
 				return;
 			base.DestroyNow();
-			gameObject.m_components.Remove(this);
+			// a destroyed GameObject keeps its components for the scripts' OnDestroy
+			if (!gameObject.m_bDestroyed)
+				gameObject.m_components.Remove(this);
 		}
 	}
 

@@ -136,7 +136,7 @@ public class PhantomParticleEmitter
 			}
 			int newParticles = (int)(difference / emissionRate);
 
-			for(int i = 0; i < newParticles; i++)
+			for(int i = 0; i < newParticles && emittedParticles < emitterQuota; i++)
 			{
 				GameObject cur = (GameObject)UnityEngine.Object.Instantiate(particlePrefab);
 				cur.GetComponent<PhantomUnityParticle>().createTime = PhantomUtil.PhantomGetTimeMS();
