@@ -132,6 +132,8 @@ public class PhantomSpriteQueuedAction {
 			} else {
 				actualNumFrames = startTile - endTile;
 				backwards = !backwards;
+				startTile = endTile;
+				endTile = startTile + actualNumFrames;
 			}
 		}
 		

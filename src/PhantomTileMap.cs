@@ -120,6 +120,7 @@ public class PhantomTileMap {
 		float h = t.h;
 		PhantomRect extractRect = new PhantomRect(0, 0, tileWidth / w, tileHeight / h);
 		
+		for (int i = 0; textures[i] != t; i++) tileIdx -= textures[i].GetNumFrames();
 		while (t.numLines * t.tilesPerLine > 0 && tileIdx >= t.numLines * t.tilesPerLine) tileIdx -= t.numLines * t.tilesPerLine;
 		
 		extractRect.x = ((tileIdx % t.tilesPerLine)*(tileWidth + borderSize*2) + borderSize) / w;

@@ -327,7 +327,7 @@ public class PhantomSprite
     {
         PhantomSpriteQueuedAction action = new PhantomSpriteQueuedAction();
 
-        m_RenderTransform = m_BaseRenderTransform;
+        m_RenderTransform = m_BaseRenderTransform.Copy();
 
         m_iXPos = m_iBaseXPos;
         m_iYPos = m_iBaseYPos;
@@ -398,6 +398,9 @@ public class PhantomSprite
                         break;
                     case PhantomSpriteQueuedActionTypes.CROSS_FADE:
                         m_fCrossFadePct = fPct;
+                        m_bDoingCrossFade = true;
+                        m_iStartCrossFadeFrame = action.startFrame;
+                        m_iEndCrossFadeFrame = action.endFrame;
                         break;
                     case PhantomSpriteQueuedActionTypes.SCALE:
                         m_RenderTransform.globalScale = action.startPct + (action.endPct - action.startPct) * fPct;
@@ -555,6 +558,7 @@ public class PhantomSprite
                             m_RenderTransform.color.a = m_BaseRenderTransform.color.a;
 
                             m_iCurrentTile = action.endFrame;
+                            m_bDoingCrossFade = false;
                             break;
                         case PhantomSpriteQueuedActionTypes.SCALE:
                             m_BaseRenderTransform.globalScale = action.endPct;
@@ -726,7 +730,7 @@ public class PhantomSprite
             return;
         }
 
-        RenderTransform tempTransform = trans;
+        RenderTransform tempTransform = trans.Copy();
         tempTransform.color.a *= alphaMod;
 
         if (m_PhantomTexture != null)

@@ -36,4 +36,8 @@ public class RenderTransform {
 		xScale = 1;
 		yScale = 1;
 	}
+
+	public RenderTransform Copy() {
+		return (RenderTransform)MemberwiseClone();
+	}
 }
