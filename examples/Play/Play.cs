@@ -25,6 +25,7 @@ public class Play
 	{
 		this.levels = levels;
 		Application.levelCount = levels.Length;
+		Time.time = 0f; // a new run; time goes on across levels
 		LoadLevel(0);
 	}
 
