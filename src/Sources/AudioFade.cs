@@ -32,7 +32,7 @@ public class AudioFade : MonoBehaviour
     }
     while (fadingIn && audio.volume < desiredVol)
     {
-      audio.volume += updateInterval / (fadeTimeMS / 1000.0f);
+      audio.volume = Mathf.Min(audio.volume + updateInterval / (fadeTimeMS / 1000.0f), desiredVol);
       yield return new WaitForSeconds(updateInterval);
     }
     fadingIn = false;

@@ -30,6 +30,7 @@ public class GameController : UnityEngine.MonoBehaviour
 	public virtual void  Update()
 	{
 		PhantomText.UpdateAllObjects();
+		PhantomSample.UpdateAllSounds();
 		DrawUtils.StartRender();
 		myGame.UpdateGame();
 		myGame.HandleInput();

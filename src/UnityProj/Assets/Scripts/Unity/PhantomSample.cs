@@ -76,7 +76,7 @@ public class PhantomSample
 		if(m_bFadingIn)
 		{
 			float percentDone = (currTime - m_fFadeInStartTime)/m_fFadeInDuration;
-			SetVolume((int)(percentDone*m_iDestFadeInVolume));
+			SetVolume((int)(Mathf.Min(percentDone, 1)*m_iDestFadeInVolume));
 			
 			if(percentDone >= 1)
 			{
@@ -199,6 +199,7 @@ public class PhantomSample
 	
 	public void SetVolume(int vol)
 	{
+		currentVolume = vol;
 		if(audioSource != null)
 		{
 			int typeDefault = 100;
@@ -285,7 +286,7 @@ public class PhantomSample
 		
 		m_fFadeOutDuration = fadeOutDuration;
 		m_fFadeOutStartTime = PhantomUtil.PhantomGetTimeMS();
-		m_iOriginalFadeOutVolume = (startingVol == PHANTOM_SAMPLE_DEFAULT_VOLUME) ? GetVolume() : startingVol;
+		m_iOriginalFadeOutVolume = (startingVol == PHANTOM_SAMPLE_DEFAULT_VOLUME) ? currentVolume : startingVol;
 		m_dwAfterFadeOutFlags = dwFinishFadeFlags;
 	}
 
