@@ -58,10 +58,6 @@ namespace UnityEngine
 		internal List<Component> m_components = new List<Component>();
 		private bool m_bActive = true;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
