@@ -13,12 +13,14 @@ namespace UnityEngine
 	{
 		private static List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
+		private static int s_iFrame;
 
 		// One frame of deltaTime seconds: Start for new scripts, Update, coroutines, sound time, Destroy.
 		public static void Frame(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
+			s_iFrame++;
 			Input.BeginFrame();
 
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
@@ -41,13 +43,16 @@ namespace UnityEngine
 			foreach (Coroutine co in s_coroutines.ToArray())
 				if (co.m_owner.m_bDestroyed)
 					s_coroutines.Remove(co);
-				else if (co.m_fResumeTime <= Time.time)
+				else if (co.m_iFrame < s_iFrame && co.m_fResumeTime <= Time.time)
 					Resume(co);
 
 			foreach (GameObject go in GameObject.s_liveObjects)
 				foreach (Component c in go.m_components)
-					if (c is AudioSource && ((AudioSource)c).isPlaying)
-						((AudioSource)c).time += deltaTime * ((AudioSource)c).pitch;
+				{
+					AudioSource source = c as AudioSource;
+					if (source != null && source.isPlaying)
+						source.time += deltaTime * source.pitch;
+				}
 
 			foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
 				if (d.Value <= Time.time)
@@ -111,10 +116,10 @@ namespace UnityEngine
 				s_coroutines.Remove(co);
 				return;
 			}
+			// resumed in a later frame, once a WaitForSeconds is over
 			WaitForSeconds wait = co.m_routine.Current as WaitForSeconds;
+			co.m_iFrame = s_iFrame;
 			co.m_fResumeTime = Time.time + (wait != null ? wait.m_fSeconds : 0f);
-			if (wait == null)
-				co.m_fResumeTime += 0.0001f;
 		}
 	}
 

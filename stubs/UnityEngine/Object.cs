@@ -243,6 +243,7 @@ namespace UnityEngine
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
 		internal float m_fResumeTime;
+		internal int m_iFrame;
 	}
 
 	public class Transform : Component
