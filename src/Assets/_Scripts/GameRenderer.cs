@@ -12,6 +12,7 @@ public class GameRenderer : MonoBehaviour {
 	protected float m_fOffsetX = 0;
 	protected float m_fOffsetY = 0;
 
+	protected static Vector3[] quadVertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(0.5f, -0.5f, 0f) };
 	protected static int[] quadTriangles = new int[] { 0, 1, 2, 0, 2, 3 };
 
 	//a new frame: last frame's draws go, and the z order starts again
@@ -74,7 +75,7 @@ public class GameRenderer : MonoBehaviour {
 		GameObject obj = NextObject(tex, rt.color);
 		Mesh mesh = obj.GetComponent<MeshFilter>().mesh;
 		mesh.Clear();
-		mesh.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(0.5f, -0.5f, 0f) };
+		mesh.vertices = quadVertices;
 		mesh.uv = new Vector2[] { new Vector2(uLeft, 1 - vBottom), new Vector2(uLeft, 1 - vTop), new Vector2(uRight, 1 - vTop), new Vector2(uRight, 1 - vBottom) };
 		mesh.triangles = quadTriangles;
 
