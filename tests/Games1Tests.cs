@@ -84,8 +84,7 @@ public class Games1Tests
 	// The centre y of the first thing shown with this texture.
 	static float Y(string texture)
 	{
-		string[] words = Play.Show().First(s => s.StartsWith(texture + " ")).Split(' ');
-		return float.Parse(words[8], CultureInfo.InvariantCulture);
+		return Shown.Numbers(Play.Show().First(s => s.StartsWith(texture + " ")))[5];
 	}
 
 	static int[] WaitForRaised(Play play, WhackProbe game)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -34,9 +33,7 @@ public class Games2Tests
 	// Each shown object named name: uv x y w h, centre x y, size w h, alpha.
 	static List<float[]> Drawn(string name)
 	{
-		int[] at = { 2, 3, 4, 5, 7, 8, 10, 11, 13 };
-		return Play.Show().Select(s => s.Split(' ')).Where(w => w[0] == name)
-			.Select(w => at.Select(i => float.Parse(w[i], CultureInfo.InvariantCulture)).ToArray()).ToList();
+		return Play.Show().Where(s => s.Split(' ')[0] == name).Select(Shown.Numbers).ToList();
 	}
 
 	static float[] At(string name, float x, float y)

@@ -10,8 +10,7 @@ public class Games3Tests
 	// The numbers after "at" in a Show line: centre x y, size w h, alpha.
 	static float[] At(string line)
 	{
-		string[] w = line.Substring(line.IndexOf(" at ") + 4).Replace("size ", "").Replace("alpha ", "").Split(' ');
-		return w.Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		return Shown.Numbers(line).Skip(4).ToArray();
 	}
 
 	// The lines drawing texture `name` centred near (x, y).
