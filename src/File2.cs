@@ -95,7 +95,7 @@ public class PhantomArrayList<T>
 		for(int i = arrayList.Count - 1; i > 0; i--)
 		{
 			T temp = arrayList[i];
-			int randomIndex = UnityEngine.Random.Range(0, arrayList.Count);
+			int randomIndex = UnityEngine.Random.Range(0, i + 1);
 			arrayList[i] = arrayList[randomIndex];
 			arrayList[randomIndex] = temp;
 		}

@@ -181,6 +181,7 @@ public class FrameworkTests
 		emitter.yAccelMin = emitter.yAccelMax = 0f;
 		emitter.startScaleMin = emitter.startScaleMax = 0.5f;
 		emitter.endScaleMin = emitter.endScaleMax = 1.5f;
+		emitter.rotateRateMin = emitter.rotateRateMax = 0f;
 		return emitter;
 	}
 
@@ -455,12 +456,22 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void ReleasingPAsksForAScreenshot()
+	public void ReleasingPAsksForAScreenshotThatPlayPrints()
 	{
 		Play play = new Play(typeof(GameTemplate));
-		play.Command("hold P");
-		Assert.Null(Application.screenshotRequested);
-		play.Command("release P");
-		Assert.Matches(new Regex("^Screenshots/CAP[0-9]+\\.png$"), Application.screenshotRequested);
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			play.Command("hold P");
+			Assert.Equal("", output.ToString());
+			play.Command("release P");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Matches(new Regex("^screenshot Screenshots/CAP[0-9]+\\.png\r?\n$"), output.ToString());
 	}
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -45,31 +44,6 @@ class LumberProbe : Lumberjack
 public class Games1Tests
 {
 	static readonly int[] TileValue = { 1, 5, 10, 25, -1, -5, -10, -25 };
-
-	// The texts on screen, back to front, read back from their glyphs' uv in the game's font.
-	static List<string> Texts(Play play)
-	{
-		PhantomFont font = (PhantomFont)typeof(Base2DGame).GetField("m_pFontArial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(play.game);
-		List<KeyValuePair<float, string>> texts = new List<KeyValuePair<float, string>>();
-		foreach (GameObject go in Engine.LiveObjects())
-		{
-			MeshFilter filter = go.GetComponent<MeshFilter>();
-			if (!go.active || go.renderer == null || filter == null || go.renderer.material.mainTexture != font.GetFontTexture())
-				continue;
-			Vector2[] uv = filter.mesh.uv;
-			string text = "";
-			for (int i = 0; i + 2 < uv.Length; i += 4)
-				for (char c = ' '; c <= '~'; c++)
-					if (font.GetCharUVRect(c).x == uv[i].x && font.GetCharUVRect(c).x + font.GetCharUVRect(c).w == uv[i + 2].x)
-					{
-						text += c;
-						break;
-					}
-			if (text.Length > 0)
-				texts.Add(new KeyValuePair<float, string>(go.transform.position.z, text));
-		}
-		return texts.OrderByDescending(t => t.Key).Select(t => t.Value).ToList();
-	}
 
 	static string Mouse(PhantomPoint p)
 	{
@@ -160,9 +134,9 @@ public class Games1Tests
 		Assert.Equal(new[] { "gfxStartScreen uv 0 0 1 1 at 0.5 0.5 size 0.8 1.0667 alpha 1" }, Play.Show());
 		play.Command("click");
 		play.Frames(1);
-		Assert.Equal(new[] { "SCORE: 0", "TIMER: 60" }, Texts(play));
+		Assert.Equal(new[] { "SCORE: 0", "TIMER: 60" }, Shown.Texts());
 		play.Command("wait 1000");
-		Assert.Equal("TIMER: 59", Texts(play)[1]);
+		Assert.Equal("TIMER: 59", Shown.Texts()[1]);
 
 		int[] hole = WaitForRaised(play, game);
 		int tile = game.Object(hole).GetCurrentTile();
@@ -170,13 +144,13 @@ public class Games1Tests
 		play.Command(Mouse(game.Up(hole)));
 		play.Command("click");
 		Assert.Equal(TileValue[tile], game.Score);
-		Assert.Equal("SCORE: " + TileValue[tile], Texts(play)[0]);
+		Assert.Equal("SCORE: " + TileValue[tile], Shown.Texts()[0]);
 		Assert.Equal(game.Down(hole).y, game.Object(hole).GetMidPosition().y);
 		Assert.Contains(Play.Show(), s => s.StartsWith("gfxWhackAnim") && s.Contains(At(game.Up(hole))));
 
 		play.Command("wait 63000");
 		Assert.Contains("gfxEndPopup uv 0 0 1 1 at 0.5 0.5 size 0.4 0.3556 alpha 1", Play.Show());
-		Assert.Equal(new[] { "SCORE: " + TileValue[tile], "TIMER: 0", TileValue[tile].ToString() }, Texts(play));
+		Assert.Equal(new[] { "SCORE: " + TileValue[tile], "TIMER: 0", TileValue[tile].ToString() }, Shown.Texts());
 		play.Command("click");
 		play.Frames(1);
 		Assert.Equal(new[] { "gfxStartScreen uv 0 0 1 1 at 0.5 0.5 size 0.8 1.0667 alpha 1" }, Play.Show());
@@ -218,25 +192,25 @@ public class Games1Tests
 		Play play = new Play(typeof(CupProbe));
 		CupProbe game = (CupProbe)play.game;
 		play.Frames(1);
-		Assert.Equal(new[] { "Click to Shuffle!" }, Texts(play));
+		Assert.Equal(new[] { "Click to Shuffle!" }, Shown.Texts());
 		Assert.Contains("gfxBall uv 0 0 1 1 at 0.5 0.8 size 0.1 0.1778 alpha 1", Play.Show());
 
 		play.Command("click");
 		play.Command("wait 1000");
-		Assert.Equal(new[] { "Shuffling..." }, Texts(play));
+		Assert.Equal(new[] { "Shuffling..." }, Shown.Texts());
 		Assert.DoesNotContain(Play.Show(), s => s.StartsWith("gfxBall"));
 		play.Command("wait 4700");
-		Assert.Equal(new[] { "Click the correct cup!" }, Texts(play));
+		Assert.Equal(new[] { "Click the correct cup!" }, Shown.Texts());
 
 		PhantomPoint ball = game.Cups[1].GetMidPosition();
 		play.Command(Mouse(ball));
 		play.Command("click");
-		Assert.Equal(new[] { "You win!" }, Texts(play));
+		Assert.Equal(new[] { "You win!" }, Shown.Texts());
 		play.Command("wait 800");
 		Assert.Contains(Play.Show(), s => s.StartsWith("gfxCup") && s.Contains(At(new PhantomPoint(ball.x, 0.55f))));
 		Assert.Contains("gfxBall uv 0 0 1 1" + At(ball) + "size 0.1 0.1778 alpha 1", Play.Show());
 		play.Command("wait 800");
-		Assert.Equal(new[] { "Click to try again!" }, Texts(play));
+		Assert.Equal(new[] { "Click to try again!" }, Shown.Texts());
 	}
 
 	[Fact]
@@ -248,21 +222,21 @@ public class Games1Tests
 		play.Command("wait 5700");
 		play.Command("mouse 0.5 0.2");
 		play.Command("click");
-		Assert.Equal(new[] { "Click the correct cup!" }, Texts(play));
+		Assert.Equal(new[] { "Click the correct cup!" }, Shown.Texts());
 
 		play.Command(Mouse(game.Cups[2].GetMidPosition()));
 		play.Command("click");
-		Assert.Equal(new[] { "You lose!" }, Texts(play));
+		Assert.Equal(new[] { "You lose!" }, Shown.Texts());
 		play.Command("click");
-		Assert.Equal(new[] { "You lose!" }, Texts(play));
+		Assert.Equal(new[] { "You lose!" }, Shown.Texts());
 
 		play.Command("wait 1500");
 		play.Command("click");
-		Assert.Equal(new[] { "Shuffling..." }, Texts(play));
+		Assert.Equal(new[] { "Shuffling..." }, Shown.Texts());
 		play.Command("wait 5700");
 		play.Command(Mouse(game.Cups[1].GetMidPosition()));
 		play.Command("click");
-		Assert.Equal(new[] { "You win!" }, Texts(play));
+		Assert.Equal(new[] { "You win!" }, Shown.Texts());
 	}
 
 	[Fact]
@@ -274,7 +248,7 @@ public class Games1Tests
 		Assert.Equal(new[] { "gfxStartScreen uv 0 0 1 1 at 0.5 0.5 size 0.8 1.0667 alpha 1" }, Play.Show());
 		play.Command("click");
 		play.Frames(1);
-		Assert.Equal(new[] { "30", "0", "0" }, Texts(play));
+		Assert.Equal(new[] { "30", "0", "0" }, Shown.Texts());
 
 		for (int chop = 0; chop < 25; chop++)
 		{
@@ -286,7 +260,7 @@ public class Games1Tests
 		Assert.Equal(1.25f, game.Tree1.GetMidPosition().y);
 		play.Command("wait 300");
 		Assert.Equal(0.394f, game.Tree1.GetMidPosition().y);
-		Assert.Equal(new[] { "29", "1", "0" }, Texts(play));
+		Assert.Equal(new[] { "29", "1", "0" }, Shown.Texts());
 
 		play.Command("wait 31000");
 		Assert.Contains("gfxResultScreens uv 0 0 1 0.25 at 0.5 0.45 size 0.4 0.3556 alpha 1", Play.Show());

@@ -41,11 +41,6 @@ public class Games2Tests
 		return Drawn(name).FirstOrDefault(v => Math.Abs(v[4] - x) < 0.002f && Math.Abs(v[5] - y) < 0.002f);
 	}
 
-	static int Digit(string font, float x, float y, float glyph)
-	{
-		return (int)Math.Round(At(font, x, y)[0] / glyph);
-	}
-
 	static void Click(Play play, float x, float y)
 	{
 		Play.SetMouse(x, y);
@@ -105,8 +100,8 @@ public class Games2Tests
 		Click(play, 0.45f, 0.75f);
 		play.Frames(1);
 		Assert.NotNull(At("gfxCardType02", 0.5f, 0.5f));
-		Assert.Equal(3, Digit("gfxCircleofDrunkFont", 0.672f, 0.85f, 0.0732f));
-		Assert.Equal(1, Digit("gfxCircleofDrunkFont", 0.672f, 0.77f, 0.0732f));
+		Assert.Equal("3", Shown.Text(0.672f, 0.85f));
+		Assert.Equal("1", Shown.Text(0.672f, 0.77f));
 
 		Click(play, 0.5f, 0.95f);
 		for (int dealt = 0; dealt < 3; dealt++)
@@ -114,7 +109,7 @@ public class Games2Tests
 			Assert.Equal(dealt, game.Location);
 			play.Frames(1);
 			Assert.NotNull(At("gfxCardType" + (game.Card + 1).ToString("00"), 0.5f, 0.5f));
-			Assert.Equal(3 - dealt, Digit("gfxCircleofDrunkFont", 0.8171f, 0.1f, 0.0732f));
+			Assert.Equal((3 - dealt).ToString(), Shown.Text(0.8171f, 0.1f));
 			if (dealt == 2)
 				break;
 			Click(play, 0.5f, 0.5f);
@@ -133,7 +128,7 @@ public class Games2Tests
 		Click(play, 0.5f, 0.5f);
 		play.Frames(2);
 		Assert.NotNull(At("gfxCardSetupBar", 0.5f, 0.8f));
-		Assert.Equal(3, Digit("gfxCircleofDrunkFont", 0.672f, 0.85f, 0.0732f));
+		Assert.Equal("3", Shown.Text(0.672f, 0.85f));
 	}
 
 	[Fact]
@@ -146,7 +141,7 @@ public class Games2Tests
 		Click(play, 0.3f, 0.85f);
 		Click(play, 0.5f, 0.95f);
 		play.Frames(1);
-		Assert.Equal(0, Digit("gfxCircleofDrunkFont", 0.672f, 0.77f, 0.0732f));
+		Assert.Equal("0", Shown.Text(0.672f, 0.77f));
 		Assert.NotNull(At("gfxCardType01", 0.5f, 0.5f));
 		Assert.NotNull(At("gfxCardSetupBar", 0.5f, 0.8f));
 
@@ -165,12 +160,12 @@ public class Games2Tests
 		play.Frames(1);
 		Assert.Equal(0, game.Location);
 		Assert.Null(At("gfx_ShuffleDeck", 0.82f, 0.45f));
-		Assert.Equal(2, Digit("gfxCircleofDrunkFont", 0.8171f, 0.1f, 0.0732f));
+		Assert.Equal("2", Shown.Text(0.8171f, 0.1f));
 
 		Click(play, 0.82f, 0.55f);
 		play.Frames(2);
 		Assert.NotNull(At("gfxCardType01", 0.5f, 0.5f));
-		Assert.Equal(2, Digit("gfxCircleofDrunkFont", 0.672f, 0.85f, 0.0732f));
+		Assert.Equal("2", Shown.Text(0.672f, 0.85f));
 	}
 
 	static int Neighbours(MineProbe game, int c, int r)
@@ -212,7 +207,7 @@ public class Games2Tests
 		}
 		play.Command("wait 1600");
 		foreach (int i in safe)
-			Assert.Equal(Neighbours(game, i % 10, i / 10), Digit("fontNumbers", TileX(i % 10), TileY(i / 10), 0.0625f));
+			Assert.Equal(Neighbours(game, i % 10, i / 10).ToString(), Shown.Text(TileX(i % 10), TileY(i / 10)));
 		Assert.Equal(new[] { 0f, 0.5f }, Popup().Take(2));
 		Assert.Equal(1f, Popup()[8]);
 
@@ -251,12 +246,11 @@ public class Games2Tests
 		Play play = new Play(typeof(SpotProbe));
 		SpotProbe game = (SpotProbe)play.game;
 		float[] spotX = { 0.73f, 0.67f, 0.83f, 0.56f, 0.73f }, spotY = { 0.63f, 0.43f, 0.39f, 0.24f, 0.15f };
-		float[] levelGlyph = { 0.1318f, 0.1387f, 0.1484f, 0.1582f, 0.168f };
 		for (int level = 0; level < 5; level++)
 		{
 			play.Frames(1);
 			Assert.NotNull(At("gfxLevel" + level + "Image", 0.5f, 0.4f));
-			Assert.Equal(levelGlyph[level], At("fontArial", 0.32f, 0.95f)[0], 3);
+			Assert.Equal((level + 1).ToString(), Shown.Text(0.32f, 0.95f));
 			Assert.Empty(Drawn("gfxMistakeSelect"));
 			Click(play, 0.3f, 0.5f);
 			for (int i = 0; i < 5; i++)

@@ -23,7 +23,13 @@ public class Games3Tests
 	{
 		public int Kind(int x, int y) { return m_iTileType[x, y]; }
 		public float Turn(int x, int y) { return m_iTileRotation[x, y]; }
-		public PhantomSprite Tile(int x, int y) { return m_pGameTiles[x, y]; }
+	}
+
+	// The rotation a Show line gives in degrees, 0 when it gives none.
+	static float Rotation(string line)
+	{
+		int at = line.IndexOf(" rotation ");
+		return at < 0 ? 0f : float.Parse(line.Substring(at + 10), CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
@@ -42,28 +48,30 @@ public class Games3Tests
 				string line = Drawn(names[game.Kind(x, y)], 0.15f + 0.05f * x, 0.0472f + 0.0889f * y).Single();
 				Assert.Equal(new[] { 0.05f, 0.0889f }, At(line).Skip(2).Take(2));
 				Assert.Contains(game.Turn(x, y), new[] { 0f, 90f, 180f, 270f });
-				Assert.Equal(game.Turn(x, y), game.Tile(x, y).GetRotation());
+				Assert.Equal(game.Turn(x, y), Rotation(line));
 				if (game.Kind(x, y) % 2 == 1)
 					speed.Add(line.Substring(line.IndexOf(" uv "), 24));
 			}
 		// the speed tiles share one animation of 0.5 x 0.3333 frames at 8 fps
 		Assert.Single(speed.Distinct());
+		// cross tiles are dealt near their chance, 10 in 100
+		Assert.InRange(Play.Show().Count(l => l.StartsWith("GfxTile_Cross ")), 1, 29);
 		play.Command("wait 125");
 		foreach (string line in Play.Show().Where(l => l.StartsWith("GfxTileSpeedAnim_")))
 			Assert.NotEqual(speed[0], line.Substring(line.IndexOf(" uv "), 24));
 
 		// each click turns tile (3, 4) 90 degrees more over 150 ms; a click mid-turn is lost; 360 wraps to 90
 		Play.SetMouse(0.3f, 0.4028f);
+		Func<float> turn = () => Rotation(Drawn(names[game.Kind(3, 4)], 0.3f, 0.4028f).Single());
 		for (int i = 0; i < 4; i++)
 		{
-			float from = game.Turn(3, 4), to = from == 270f ? 90f : from + 90f;
+			float from = turn(), to = from == 270f ? 90f : from + 90f;
 			play.Command("click");
 			play.Command("click");
 			Assert.Equal(to, game.Turn(3, 4));
-			float now = game.Tile(3, 4).GetRotation();
-			Assert.InRange(now, to - 80f, to - 10f);
+			Assert.InRange(turn(), to - 80f, to - 10f);
 			play.Command("wait 150");
-			Assert.Equal(to, game.Tile(3, 4).GetRotation());
+			Assert.Equal(to, turn());
 		}
 	}
 
@@ -88,7 +96,7 @@ public class Games3Tests
 		for (int i = 0; i < 4; i++)
 		{
 			Assert.Single(Drawn("GfxLobbyButtonAtlas", 0.7f, 0.25f + 0.12f * i));
-			Assert.Single(Drawn("fontArial", 0.7f, 0.25f + 0.12f * i));
+			Assert.Equal(new[] { "STORY", "ARCADE", "PUZZLE", "OPTIONS" }[i], Shown.Text(0.7f, 0.25f + 0.12f * i));
 		}
 		Assert.Equal("GfxLobbyExitButton uv 0 0 1 1 at 0.05 0.9111 size 0.1 0.1778 alpha 1", Play.Show()[1]);
 
@@ -219,7 +227,7 @@ public class Games3Tests
 		CryptoProbe game = (CryptoProbe)play.game;
 		play.Frames(1);
 		Assert.Equal(40, game.High);
-		Assert.Single(Drawn("fontArial", 0.82f, 0.07f));
+		Assert.Equal("40", Shown.Text(0.82f, 0.07f));
 		Photo(play, 0.5f, 0.5f);
 		Assert.Equal(new[] { 0, 8 }, new[] { game.Location, game.Photos });
 		foreach (int location in new[] { 3, 0, 1, 0 })

@@ -53,7 +53,7 @@ public class RenderTests
 		rt.vertFlip = true;
 		renderer.DrawImage(Tex("img"), new PhantomRect(0.1f, 0.2f, 0.4f, 0.2f), new PhantomRect(0.25f, 0, 0.5f, 0.5f), rt);
 
-		Assert.Equal("img uv 0.25 0 0.5 0.5 at 0.3 0.3 size 0.4 0.4 alpha 0.25", Play.Show()[0]);
+		Assert.Equal("img uv 0.25 0 0.5 0.5 at 0.3 0.3 size 0.4 0.4 alpha 0.25 rotation 30", Play.Show()[0]);
 		GameObject[] drawn = Drawn();
 		Mesh mirrored = drawn[0].GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new Vector2(0.75f, 0.5f), mirrored.uv[0]);
@@ -61,7 +61,6 @@ public class RenderTests
 		Mesh upsideDown = drawn[1].GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new Vector2(0.25f, 1f), upsideDown.uv[0]);
 		Assert.Equal(new Vector2(0.75f, 0.5f), upsideDown.uv[2]);
-		Assert.Equal(-30f, drawn[0].transform.localRotation.eulerAngles.z);
 		Assert.Equal(new Color(1, 0.5f, 1, 0.25f), drawn[0].renderer.material.color);
 	}
 

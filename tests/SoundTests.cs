@@ -49,12 +49,18 @@ public class SoundTests
 		Assert.Equal(0.8f, music.volume, 3);
 		Assert.False(sample.IsFading());
 
+		// a sample made from a source fades out from the source's volume too
+		AudioSource playing = Source("Playing");
+		playing.Play();
+		PhantomSample wrapped = new PhantomSample(playing);
 		sample.SetFadeOut(500);
+		wrapped.SetFadeOut(500, PhantomSample.PHANTOM_SAMPLE_DEFAULT_VOLUME, PhantomSample.PS_STOP_AFTER_FADE);
 		play.Frames(15);
 		Assert.InRange(music.volume, 0.37f, 0.43f);
-		Assert.True(sample.IsPlaying());
+		Assert.InRange(playing.volume, 0.47f, 0.53f);
+		Assert.True(sample.IsPlaying() && wrapped.IsPlaying());
 		play.Frames(17);
-		Assert.False(sample.IsPlaying());
+		Assert.False(sample.IsPlaying() || wrapped.IsPlaying());
 		Assert.Equal(0f, music.volume);
 		Assert.Equal(0f, music.time);
 	}

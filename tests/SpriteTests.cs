@@ -54,15 +54,13 @@ public class SpriteTests
 		Run(stage, s);
 
 		play.Command("wait 50");
-		Assert.EndsWith("alpha 1", Play.Show()[0]);
+		Assert.EndsWith("alpha 1 rotation 11.25", Play.Show()[0]);
 		play.Command("wait 150");
-		Assert.Equal(new[] { "gfxA uv 0 0 1 1 at 0.5 0.5 size 0.225 0.3 alpha 0.875" }, Play.Show());
-		Assert.Equal(45f, s.GetRotation(), 3);
+		Assert.Equal(new[] { "gfxA uv 0 0 1 1 at 0.5 0.5 size 0.225 0.3 alpha 0.875 rotation 45" }, Play.Show());
 		Assert.Equal(new Vector2(0, 0), FirstUv());
 
 		play.Command("wait 400");
-		Assert.Equal(new[] { "gfxA uv 0 0 1 1 at 0.5 0.5 size 0.2 0.6 alpha 0.5" }, Play.Show());
-		Assert.Equal(90f, s.GetRotation(), 3);
+		Assert.Equal(new[] { "gfxA uv 0 0 1 1 at 0.5 0.5 size 0.2 0.6 alpha 0.5 rotation 90" }, Play.Show());
 		Assert.Equal(new Vector2(1, 1), FirstUv());
 
 		play.Command("wait 200");

@@ -1,6 +1,7 @@
 // Plays the host's part that Unity plays for the Phantom games, and no more: it builds a game's
 // scene on the UnityEngine stand-in and plays frames of 1/60 s on commands read one a line:
 //   mouse X Y | click | press KEY | hold KEY | release KEY | wait MS | show
+// and prints "screenshot <file name>" when a game asks for one (no image: nothing is rendered).
 // Usage: Play <Game> [<Game> ...]   (level 0 first, then levels 1, 2, ... for Application.LoadLevel)
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,11 @@ public class Play
 		for (int i = 0; i < count && !quit; i++)
 		{
 			Engine.Frame(FrameTime);
+			if (Application.screenshotRequested != null)
+			{
+				Console.WriteLine("screenshot " + Application.screenshotRequested);
+				Application.screenshotRequested = null;
+			}
 			if (Application.quitRequested)
 				quit = true;
 			else if (Application.levelRequested >= 0)
@@ -116,9 +122,17 @@ public class Play
 	}
 
 	// What is on screen, back to front: each visible object by its texture's name ("quad" for a
-	// coloured quad) and the uv part shown, with its centre and size in 0..1 screen units and its alpha.
+	// coloured quad) and the uv part shown, or a text by what it says in the game's font on that
+	// texture, with its centre and size in 0..1 screen units, its alpha and, if turned, its rotation.
 	public static List<string> Show()
 	{
+		List<PhantomFont> fonts = new List<PhantomFont>();
+		GameObject parent = GameObject.Find("ParentObject");
+		PhantomGame game = parent == null ? null : parent.GetComponent<PhantomGame>();
+		for (Type type = game == null ? null : game.GetType(); type != null; type = type.BaseType)
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				if (field.FieldType == typeof(PhantomFont) && field.GetValue(game) != null)
+					fonts.Add((PhantomFont)field.GetValue(game));
 		PhantomPoint w0 = DrawUtils.ConvertScreenSpacePointToWorldSpace(new PhantomPoint(0f, 0f));
 		PhantomPoint w1 = DrawUtils.ConvertScreenSpacePointToWorldSpace(new PhantomPoint(1f, 1f));
 		List<KeyValuePair<float, string>> shown = new List<KeyValuePair<float, string>>();
@@ -149,12 +163,34 @@ public class Play
 			}
 			Material material = go.renderer.material;
 			float alpha = material.color.a * (mesh.colors.Length > 0 ? mesh.colors[0].a : 1f);
-			string name = material.mainTexture != null ? material.mainTexture.name : "quad";
+			PhantomFont font = fonts.FirstOrDefault(f => material.mainTexture != null && f.GetFontTexture() == material.mainTexture);
+			string what = font != null ? "text \"" + Text(font, mesh.uv) + "\"" : string.Format(CultureInfo.InvariantCulture,
+				"{0} uv {1:0.####} {2:0.####} {3:0.####} {4:0.####}", material.mainTexture != null ? material.mainTexture.name : "quad", u0, 1f - v1, u1 - u0, v1 - v0);
+			float turn = ((-t.localRotation.eulerAngles.z) % 360f + 360f) % 360f;
 			shown.Add(new KeyValuePair<float, string>(t.position.z, string.Format(CultureInfo.InvariantCulture,
-				"{0} uv {1:0.####} {2:0.####} {3:0.####} {4:0.####} at {5:0.####} {6:0.####} size {7:0.####} {8:0.####} alpha {9:0.###}",
-				name, u0, 1f - v1, u1 - u0, v1 - v0, (left + right) / 2f, (top + bottom) / 2f, right - left, bottom - top, alpha)));
+				"{0} at {1:0.####} {2:0.####} size {3:0.####} {4:0.####} alpha {5:0.###}{6}", what, (left + right) / 2f, (top + bottom) / 2f,
+				right - left, bottom - top, alpha, turn == 0f ? "" : string.Format(CultureInfo.InvariantCulture, " rotation {0:0.##}", turn))));
 		}
 		return shown.OrderByDescending(s => s.Key).Select(s => s.Value).ToList();
+	}
+
+	// What a text mesh says: each glyph quad's uv (bottom left, top left, top right, ...) read back
+	// as the font's character, or '?'.
+	static string Text(PhantomFont font, Vector2[] uv)
+	{
+		string text = "";
+		for (int i = 0; i + 3 < uv.Length; i += 4)
+		{
+			char glyph = '?';
+			for (char c = ' '; c <= '~' && glyph == '?'; c++)
+			{
+				PhantomRect r = font.GetCharUVRect(c);
+				if (r.x == uv[i].x && 1 - r.y == uv[i + 1].y && r.x + r.w == uv[i + 2].x)
+					glyph = c;
+			}
+			text += glyph;
+		}
+		return text;
 	}
 
 	static bool Number(string word, out float value)

@@ -37,6 +37,7 @@ public class PhantomSample
 	public PhantomSample(AudioSource audioSource)
 	{
 		this.audioSource = audioSource;
+		currentVolume = 100;
 		currentSounds.Add(this);
 	}
 	
