@@ -15,10 +15,16 @@ public static class Shown
 		return numberWords.Select(i => float.Parse(words[i], CultureInfo.InvariantCulture)).ToArray();
 	}
 
+	// What a text line says.
+	static string Said(string line)
+	{
+		return line.Substring(6, line.LastIndexOf("\" at ") - 6);
+	}
+
 	// The texts on screen, back to front.
 	public static List<string> Texts()
 	{
-		return Play.Show().Where(l => l.StartsWith("text \"")).Select(l => l.Substring(6, l.LastIndexOf("\" at ") - 6)).ToList();
+		return Play.Show().Where(l => l.StartsWith("text \"")).Select(Said).ToList();
 	}
 
 	// The text centred near (x, y), or null.
@@ -28,7 +34,7 @@ public static class Shown
 		{
 			float[] at = line.Substring(line.LastIndexOf("\" at ") + 5).Split(' ').Take(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
 			if (Math.Abs(at[0] - x) < 0.002f && Math.Abs(at[1] - y) < 0.002f)
-				return line.Substring(6, line.LastIndexOf("\" at ") - 6);
+				return Said(line);
 		}
 		return null;
 	}

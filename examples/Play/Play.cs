@@ -182,11 +182,14 @@ public class Play
 		for (int i = 0; i + 3 < uv.Length; i += 4)
 		{
 			char glyph = '?';
-			for (char c = ' '; c <= '~' && glyph == '?'; c++)
+			for (char c = ' '; c <= '~'; c++)
 			{
 				PhantomRect r = font.GetCharUVRect(c);
 				if (r.x == uv[i].x && 1 - r.y == uv[i + 1].y && r.x + r.w == uv[i + 2].x)
+				{
 					glyph = c;
+					break;
+				}
 			}
 			text += glyph;
 		}
