@@ -76,7 +76,9 @@ public class PhantomText {
 		
 		this.font = font;
 		textObject.renderer.material.mainTexture = font.GetFontTexture();
-		SetText(currentText);
+		string text = currentText;
+		currentText = null;
+		SetText(text);
 	}
 
 	public void SetText(string text) {
@@ -274,5 +276,8 @@ public class PhantomText {
 
 	public void OnDestroy() {
 		UnityEngine.Object.Destroy(textMesh);
+		UnityEngine.Object.Destroy(textObject.renderer.material);
+		UnityEngine.Object.Destroy(textObject);
+		RemoveFromUpdateList();
 	}
 }

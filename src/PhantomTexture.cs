@@ -67,11 +67,11 @@ public class PhantomTexture {
 	}
 
 	public void DrawTexturedQuadsFromArray(PhantomColor c, PhantomPoint[] positionsArray, int count) {
-		gameRenderer.DrawTexturedQuadsFromArray(texture, c, positionsArray);
+		gameRenderer.DrawTexturedQuadsFromArray(texture, c, positionsArray, count);
 	}
 
 	public void DrawTexturedQuadsFromArray(PhantomColor c, PhantomPoint[] positionsArray, int count, PhantomRect uvRect) {
-		gameRenderer.DrawTexturedQuadsFromArray(texture, c, positionsArray, uvRect);
+		gameRenderer.DrawTexturedQuadsFromArray(texture, c, positionsArray, count, uvRect);
 	}
 
 	public static void DrawColoredQuad(PhantomRect drawRect, RenderTransform rt) {

@@ -215,16 +215,25 @@ public class FrameworkTests
 		PhantomParticleEmitter emitter = Emitter(0.3f, 0.4f);
 		emitter.emitterQuota = 1;
 		emitter.emissionDuration = 500f;
-		game.sprite = Sprite(0.5f, 0.5f, emitter);
+		PhantomParticleEmitter wavy = Emitter(0.3f, 0.4f);
+		wavy.emitterQuota = 1;
+		wavy.emissionDuration = 500f;
+		wavy.bWavy = true;
+		wavy.amplitude = 0.05f;
+		wavy.period = 2000f;
+		game.sprite = Sprite(0.5f, 0.5f, emitter, wavy);
 		// started in the 1st frame of 125 ms, emitted in the 2nd, half its lifetime old after the 6th:
-		// moved by its velocity, scale 0.5 -> 1.5 of 64 pixels, fade 1 -> 0
+		// moved by its velocity, scale 0.5 -> 1.5 of 64 pixels, fade 1 -> 0; the wavy one a quarter
+		// period in, so 0.05 off its path at right angles to its velocity (0.12, 0.06)
 		for (int i = 0; i < 6; i++)
 			Engine.Frame(0.125f);
-		Assert.Equal(new[] { "spark uv 0 0 1 1 at 0.36 0.43 size 0.05 0.0889 alpha 0.5" }, Sparks());
+		Assert.Equal(new[] { "spark uv 0 0 1 1 at 0.3376 0.4747 size 0.05 0.0889 alpha 0.5", "spark uv 0 0 1 1 at 0.36 0.43 size 0.05 0.0889 alpha 0.5" },
+			Sparks().OrderBy(l => l));
 
 		for (int i = 0; i < 5; i++)
 			Engine.Frame(0.125f);
 		Assert.Empty(Particles(emitter));
+		Assert.Empty(Particles(wavy));
 		Assert.Equal(0, emitter.emittedParticles);
 	}
 
@@ -348,8 +357,8 @@ public class FrameworkTests
 		}
 		foreach (Vector3 v in seen.Take(9))
 		{
-			Assert.InRange(v.x - 10f, -2f, 1f);
-			Assert.InRange(v.y - 20f, -2f, 1f);
+			Assert.InRange(v.x - 10f, -2f, 2f);
+			Assert.InRange(v.y - 20f, -2f, 2f);
 			Assert.Equal(-5f, v.z);
 		}
 		Assert.Equal(seen[0], seen[1]);

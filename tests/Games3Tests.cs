@@ -60,16 +60,16 @@ public class Games3Tests
 		foreach (string line in Play.Show().Where(l => l.StartsWith("GfxTileSpeedAnim_")))
 			Assert.NotEqual(speed[0], line.Substring(line.IndexOf(" uv "), 24));
 
-		// each click turns tile (3, 4) 90 degrees more over 150 ms; a click mid-turn is lost; 360 wraps to 90
+		// each click turns tile (3, 4) 90 degrees more over 150 ms; a click mid-turn is lost; 360 wraps to 0
 		Play.SetMouse(0.3f, 0.4028f);
 		Func<float> turn = () => Rotation(Drawn(names[game.Kind(3, 4)], 0.3f, 0.4028f).Single());
 		for (int i = 0; i < 4; i++)
 		{
-			float from = turn(), to = from == 270f ? 90f : from + 90f;
+			float from = turn(), to = (from + 90f) % 360f;
 			play.Command("click");
 			play.Command("click");
 			Assert.Equal(to, game.Turn(3, 4));
-			Assert.InRange(turn(), to - 80f, to - 10f);
+			Assert.InRange((turn() - to + 360f) % 360f, 280f, 350f);
 			play.Command("wait 150");
 			Assert.Equal(to, turn());
 		}

@@ -4,6 +4,12 @@ using Xunit;
 
 public class TextAndTileMapTests
 {
+	class TextList : PhantomText
+	{
+		TextList(PhantomFont font) : base(font) { }
+		public static int Count { get { return m_updateObjects.Size(); } }
+	}
+
 	[Fact]
 	public void FontsGiveCharacterRectsWidthsAndOverlap()
 	{
@@ -19,14 +25,30 @@ public class TextAndTileMapTests
 		gridFont.SetOverlap(4, 0);
 		PhantomSprite[] s = { new PhantomSprite("A?B", uvFont), new PhantomSprite("c", gridFont), new PhantomSprite("ab", gridFont) };
 		for (int i = 0; i < s.Length; i++) s[i].SetMidPosition(0.5f, 0.25f * (i + 1));
-		stage.onFrame = () => { foreach (PhantomSprite p in s) { p.Update(); p.Draw(); } };
+		// a text set in one font and then given another is laid out again in the new one
+		gridFont.AddCharacter('A', 16);
+		PhantomText text = new PhantomText(uvFont);
+		text.SetText("A");
+		text.SetFont(gridFont);
+		text.SetAnchorPosition(0.5f, 0.9f);
+		stage.onFrame = () => { foreach (PhantomSprite p in s) { p.Update(); p.Draw(); } if (text != null) text.Draw(null); };
 
 		play.Frames(1);
 		// 48 px of 1024 wide, 32 of 768 high; grid chars are their own width less 4 of overlap
 		Assert.Equal(new[] {
 			"gfxA uv 0 0 0.1875 0.5 at 0.5 0.25 size 0.0469 0.0417 alpha 1",
 			"gfxB uv 0 0.5 0.375 0.5 at 0.502 0.5 size 0.0234 0.0417 alpha 1",
-			"gfxB uv 0 0 0.9688 0.5 at 0.502 0.75 size 0.0449 0.0417 alpha 1" }, Play.Show());
+			"gfxB uv 0 0 0.9688 0.5 at 0.502 0.75 size 0.0449 0.0417 alpha 1",
+			"gfxB uv 0.5 0.5 0.25 0.5 at 0.502 0.9 size 0.0156 0.0417 alpha 1" }, Play.Show());
+
+		// a destroyed text leaves the scene and the texts' update list
+		int texts = TextList.Count, objects = Engine.LiveObjects().Count();
+		text.OnDestroy();
+		text = null;
+		play.Frames(1);
+		Assert.Equal(texts - 1, TextList.Count);
+		Assert.Equal(objects - 1, Engine.LiveObjects().Count());
+		Assert.Equal(3, Play.Show().Count);
 	}
 
 	[Fact]

@@ -152,8 +152,8 @@ public class ArcadeMode : Base2DGame
             this.m_iTileRotation[x, y] = this.m_iTileRotation[x, y] + 90;
             if (this.m_iTileRotation[x, y] == 360.0f)
             {
-              m_pGameTiles[x, y].SetRotation(0.0f);
-              this.m_iTileRotation[x, y] = 90.0f;
+              m_pGameTiles[x, y].SetRotation(-90.0f);
+              this.m_iTileRotation[x, y] = 0.0f;
             }
             m_pGameTiles[x, y].QueueRotation(PhantomUtil.PhantomGetTimeMS(), 150, m_pGameTiles[x, y].GetRotation(), this.m_iTileRotation[x, y]);
           }

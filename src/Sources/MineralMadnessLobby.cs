@@ -156,7 +156,7 @@ public class MineralMadnessLobby : Base2DGame
       this.m_pMenuButtonMOSprite.SetFadeLevel(0.0f);
       for (int i = 0; i < 4; ++i)
       {
-        if (PhantomUtil.CreateRectFromCenterCoord(this.m_pMenuButtonSprite[i].GetMidPosition().x, this.m_pMenuButtonSprite[i].GetMidPosition().y, 177.0f / 640.0f, 73.0f / 720.0f).Contains(mouseCoord))
+        if (PhantomUtil.CreateRectFromCenterCoord(this.m_pMenuButtonSprite[i].GetMidPosition().x, this.m_pMenuButtonSprite[i].GetMidPosition().y, 177.0f / 512.0f, 73.0f / 720.0f).Contains(mouseCoord))
         {
           this.m_pMenuButtonSprite[i].SetScale(1.1f);
           this.m_pMenuButtonTextSprite[i].SetTextColor(new PhantomColor(1.0f, 1.0f, 0.0f, 1.0f));

@@ -249,6 +249,11 @@ public class PhantomSprite
             m_iBaseXPos = x + m_AnimatingSymbol.GetWidth() / 2.0f;
             m_iBaseYPos = y + m_AnimatingSymbol.GetHeight() / 2.0f;
         }
+        else
+        {
+            m_iBaseXPos = x;
+            m_iBaseYPos = y;
+        }
 
         m_iXPos = m_iBaseXPos;
         m_iYPos = m_iBaseYPos;

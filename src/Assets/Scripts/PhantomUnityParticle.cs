@@ -154,7 +154,7 @@ public class PhantomUnityParticle : MonoBehaviour {
 
 		lastUpdateTime = curTime;
 
-		PhantomRect posRect = new PhantomRect(position.x - width / 2, position.y - height / 2, width, height);
+		PhantomRect posRect = new PhantomRect(position.x + offset.x - width / 2, position.y + offset.y - height / 2, width, height);
 
 		//color update
 
@@ -170,7 +170,7 @@ public class PhantomUnityParticle : MonoBehaviour {
 		if(bUsesTilemap) {
 			if(timeSinceLastFrameUpdate + 62.5f < PhantomUtil.PhantomGetTimeMS()) {
 				tilemapCurrentFrame++;
-				if(tilemapCurrentFrame > tilemapFrameCount) {
+				if(tilemapCurrentFrame >= tilemapFrameCount) {
 					tilemapCurrentFrame = 0;
 				}
 

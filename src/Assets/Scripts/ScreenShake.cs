@@ -25,8 +25,8 @@ public class ScreenShake : MonoBehaviour
         while (PhantomUtil.PhantomGetTimeMS() < endTime)
         {
             Vector3 tempPos = transform.position;
-            tempPos.x = initialPosition.x + (-fury + Random.Range(0, fury * 2));
-            tempPos.y = initialPosition.y + (-fury + Random.Range(0, fury * 2));
+            tempPos.x = initialPosition.x + (-fury + Random.Range(0, fury * 2 + 1));
+            tempPos.y = initialPosition.y + (-fury + Random.Range(0, fury * 2 + 1));
 			transform.position = tempPos;
             yield return new WaitForSeconds(updateRate);
         }

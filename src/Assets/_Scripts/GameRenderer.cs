@@ -85,13 +85,12 @@ public class GameRenderer : MonoBehaviour {
 		obj.transform.localRotation = Quaternion.Euler(0, 0, -rt.rotate);
 	}
 
-	public void DrawTexturedQuadsFromArray(Texture2D tex, PhantomColor c, PhantomPoint[] positionsArray) {
-		DrawTexturedQuadsFromArray(tex, c, positionsArray, new PhantomRect(0, 0, 1, 1));
+	public void DrawTexturedQuadsFromArray(Texture2D tex, PhantomColor c, PhantomPoint[] positionsArray, int count) {
+		DrawTexturedQuadsFromArray(tex, c, positionsArray, count, new PhantomRect(0, 0, 1, 1));
 	}
 
-	//four points a quad, as in Quad: top left, top right, bottom right, bottom left
-	public void DrawTexturedQuadsFromArray(Texture2D tex, PhantomColor c, PhantomPoint[] positionsArray, PhantomRect uvRect) {
-		int count = positionsArray.Length / 4;
+	//count quads of four points each, as in Quad: top left, top right, bottom right, bottom left
+	public void DrawTexturedQuadsFromArray(Texture2D tex, PhantomColor c, PhantomPoint[] positionsArray, int count, PhantomRect uvRect) {
 		Vector3[] verts = new Vector3[count * 4];
 		Vector2[] uvs = new Vector2[count * 4];
 		int[] tris = new int[count * 6];

@@ -199,8 +199,8 @@ public class AsteroidShooter : Base2DGame {
             m_pPlasmaShotSprite[1].SetMidPosition(0.9f, 1.0f);
             m_pPlasmaShotSprite[0].SetScale(2.0f);
             m_pPlasmaShotSprite[1].SetScale(2.0f);
-            m_pPlasmaShotSprite[0].QueueMove(PhantomUtil.PhantomGetTimeMS(), pCursorPos, 500f+250f);
-            m_pPlasmaShotSprite[1].QueueMove(PhantomUtil.PhantomGetTimeMS(), pCursorPos, 500f+250f);
+            m_pPlasmaShotSprite[0].QueueMove(PhantomUtil.PhantomGetTimeMS(), pReticlePos, 500f+250f);
+            m_pPlasmaShotSprite[1].QueueMove(PhantomUtil.PhantomGetTimeMS(), pReticlePos, 500f+250f);
             m_pPlasmaShotSprite[0].QueueScale(PhantomUtil.PhantomGetTimeMS(), 2.0f, 0.1f, 500f+250f);
             m_pPlasmaShotSprite[1].QueueScale(PhantomUtil.PhantomGetTimeMS(), 2.0f, 0.1f, 500f+250f);
 	      }

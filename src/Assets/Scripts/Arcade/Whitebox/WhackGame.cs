@@ -334,6 +334,8 @@ public class WhackGame : Base2DGame
                     {
                         float fStartTime = PhantomUtil.PhantomGetTimeMS();
                         fStartTime += UnityEngine.Random.Range(500f, 5000.0f);
+                        m_pWhackObjectSprite[i, j].ClearActionsQueue();
+                        m_pWhackObjectSprite[i, j].SetMidPosition(pDownPosition[i, j]);
                         m_pWhackObjectSprite[i, j].QueueMove(fStartTime, pDownPosition[i, j], pUpPosition[i, j], 125f);
 
                         // Have them move back down

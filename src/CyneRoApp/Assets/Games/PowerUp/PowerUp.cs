@@ -79,7 +79,8 @@ public class PowerUp : Base2DGame
                 float flightLineX = UnityEngine.Random.Range( 0f, 1f );
                 m_pLightningSprite.SetMidPosition( flightLineX, 0.4f );
                 float fFadeTime = PhantomUtil.PhantomGetTimeMS();
-                for( int i = 0; i < UnityEngine.Random.Range( 4, 8 ); i++ ) {
+                int iFlashCount = UnityEngine.Random.Range( 4, 8 );
+                for( int i = 0; i < iFlashCount; i++ ) {
                     m_pLightningSprite.QueueFade( fFadeTime, 1f, 0.75f, 125f );
                     m_pLightningSprite.QueueFade( fFadeTime + 125f, 0.75f, 1f, 125f );
                     fFadeTime += 250f;
@@ -142,7 +143,8 @@ public class PowerUp : Base2DGame
                 float flightLineX = UnityEngine.Random.Range( 0f, 1f );
                 m_pLightningSprite.SetMidPosition( flightLineX, 0.4f );
                 float fFadeTime = PhantomUtil.PhantomGetTimeMS();
-                for( int i = 0; i < UnityEngine.Random.Range( 4, 8 ); i++ ) {
+                int iFlashCount = UnityEngine.Random.Range( 4, 8 );
+                for( int i = 0; i < iFlashCount; i++ ) {
                     m_pLightningSprite.QueueFade( fFadeTime, 1f, 0.75f, 125f );
                     m_pLightningSprite.QueueFade( fFadeTime + 125f, 0.75f, 1f, 125f );
                     fFadeTime += 250f;
