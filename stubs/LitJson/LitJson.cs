@@ -1,4 +1,4 @@
-// Stand-in for LitJson's JsonWriter and IJsonWrapper, which src/LitJsonAnon names.
+// Stand-in for LitJson's JsonWriter and IJsonWrapper, which src/LitJson names.
 // No registry serves LitJson and no member of either is called, so both are empty.
 namespace LitJson
 {
