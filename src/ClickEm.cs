@@ -31,7 +31,7 @@ public class ClickEm : Base2DGame {
 	public Texture2D gfxObjects;
 	protected PhantomTexture[] m_pObjectTexture = new PhantomTexture[4];
 	protected PhantomArrayList<int> iObjectType = new PhantomArrayList<int>();
-	protected PhantomArrayList<PhantomRect> rObectRect = new PhantomArrayList<PhantomRect>();
+	protected PhantomArrayList<PhantomRect> rObjectRect = new PhantomArrayList<PhantomRect>();
 
    //Usability Stuff
    protected PhantomSprite m_pScoreSprite;
@@ -65,7 +65,7 @@ public class ClickEm : Base2DGame {
       bShowingEndScreen = false;
       fNextAddTime = PhantomUtil.PhantomGetTimeMS();
 	   iObjectType.Clear();
-	   rObectRect.Clear();
+	   rObjectRect.Clear();
 	}
 	
 	//Initilize coordinate variables
@@ -155,7 +155,7 @@ public class ClickEm : Base2DGame {
       //Draw Objects
       for(int i = 0; i < iObjectType.Size(); i++)
       {
-         m_pObjectTexture[iObjectType[i]].DrawMid(rObectRect[i].Center());
+         m_pObjectTexture[iObjectType[i]].DrawMid(rObjectRect[i].Center());
       }
       
       //Draw End Screen
@@ -183,7 +183,7 @@ public class ClickEm : Base2DGame {
             bShowingEndScreen = false;
             fNextAddTime = PhantomUtil.PhantomGetTimeMS()+500;
             iPlayerScore = 0;
-            rObectRect.Clear();
+            rObjectRect.Clear();
             iObjectType.Clear();
 			}
       }
@@ -199,10 +199,10 @@ public class ClickEm : Base2DGame {
       {
          for(int i = 0; i < iObjectType.Size(); i++)
          {
-            if(rObectRect[i].Contains(pCursorPos) && Input.GetMouseButtonDown(0))
+            if(rObjectRect[i].Contains(pCursorPos) && Input.GetMouseButtonDown(0))
             {
                iPlayerScore+=5;
-               rObectRect.RemoveAt(i);
+               rObjectRect.RemoveAt(i);
                iObjectType.RemoveAt(i);
                return;
             }
@@ -226,6 +226,6 @@ public class ClickEm : Base2DGame {
 	   iObjectType.Add(UnityEngine.Random.Range(0, 4));
 	   float fObjectX = UnityEngine.Random.Range(0.2f, 0.8f);
 	   float fObjectY = UnityEngine.Random.Range(0.1f, 0.9f);
-	   rObectRect.Add(PhantomUtil.CreateRectFromCenterCoord(fObjectX, fObjectY, 0.1f, 0.17777778f));
+	   rObjectRect.Add(PhantomUtil.CreateRectFromCenterCoord(fObjectX, fObjectY, 0.1f, 0.17777778f));
 	}
 }

@@ -180,8 +180,8 @@ public class CryptoPhoto : Base2DGame {
                fStartX = UnityEngine.Random.Range(0.0f, 1.0f);
                fStartY = UnityEngine.Random.Range(0.0f, 1.0f);
             }
-            PhantomPoint rStartPosition = new PhantomPoint(fStartX, fStartY);
-            m_pNessie.SetMidPosition(rStartPosition);
+            PhantomPoint pStartPosition = new PhantomPoint(fStartX, fStartY);
+            m_pNessie.SetMidPosition(pStartPosition);
             
             //Get ending position
             float fEndX = UnityEngine.Random.Range(0.0f, 1.0f);
@@ -191,13 +191,13 @@ public class CryptoPhoto : Base2DGame {
                fEndX = UnityEngine.Random.Range(0.0f, 1.0f);
                fEndY = UnityEngine.Random.Range(0.0f, 1.0f);
             }
-            PhantomPoint rEndPosition = new PhantomPoint(fEndX, fEndY);
+            PhantomPoint pEndPosition = new PhantomPoint(fEndX, fEndY);
             
             //Check to see if should flip
             m_pNessie.SetHorizontalFlip(fEndX < fStartX);
             m_pNessie.SetCurrentTile(0);
             m_pNessie.QueueFade(fNextAddTime, 0.0f, 1.0f, 25);
-            m_pNessie.QueueMove(fNextAddTime, rStartPosition, rEndPosition, 2000);
+            m_pNessie.QueueMove(fNextAddTime, pStartPosition, pEndPosition, 2000);
             m_pNessie.QueueTileMapAnimation(fNextAddTime, 0, 15, 8f);
             m_pNessie.QueueFade(fNextAddTime + 1950, 1.0f, 0.0f, 25);
             m_pNessie.QueueDummyAction(fNextAddTime, 2000+250);

@@ -140,7 +140,7 @@ public class Minesweep : Base2DGame
 
     public override void      Draw()
     {
-        int     row = 0, reel = 0;
+        int     row = 0, col = 0;
 
         if( bShowingStartScreen ) {
             DrawStartScreen();
@@ -163,25 +163,25 @@ public class Minesweep : Base2DGame
             m_pGameBackgroundTexture.DrawMid( 0.5f, 0.5f );
 
             bool bTouchedTile = false;
-            for( reel = 0; reel < 10; reel++ ) {
+            for( col = 0; col < 10; col++ ) {
                 for( row = 0; row < 10; row++ ) {
                     PhantomRect rTouchSelect = new PhantomRect( 0f, 0f, 0.05f, 0.08888889f );
-                    rTouchSelect.x = 0.2f + ( reel * 0.06f );
+                    rTouchSelect.x = 0.2f + ( col * 0.06f );
                     rTouchSelect.y = 0.025f + ( row * 0.095f );
 
                     m_pGameTileTexture.DrawMid( rTouchSelect.Center() );
 
-                    if( bSpotHasBeenChosen[ reel, row ] == true ) {
+                    if( bSpotHasBeenChosen[ col, row ] == true ) {
                         m_pTileDugTexture.DrawMid( rTouchSelect.Center() );
-                        m_pTileCounterSprite[ reel, row ].SetMidPosition( rTouchSelect.Center() );
-                        m_pTileCounterSprite[ reel, row ].Update();
-                        m_pTileCounterSprite[ reel, row ].Draw();
+                        m_pTileCounterSprite[ col, row ].SetMidPosition( rTouchSelect.Center() );
+                        m_pTileCounterSprite[ col, row ].Update();
+                        m_pTileCounterSprite[ col, row ].Draw();
                     }
                     else
                         if( rTouchSelect.Contains( PhantomUtil.GetCurrentMouseCoord() ) )
                         bTouchedTile = true;
 
-                    if( bShowingEndGamePopup && bSpotHasBomb[ reel, row ] )
+                    if( bShowingEndGamePopup && bSpotHasBomb[ col, row ] )
                         m_pBombTexture.DrawMid( rTouchSelect.Center() );
                 }
             }
@@ -200,7 +200,7 @@ public class Minesweep : Base2DGame
     {
         base.HandleInput();
 
-        int     row = 0, reel = 0;
+        int     row = 0, col = 0;
 
         PhantomPoint pCurrentMouseCoord = PhantomUtil.GetCurrentMouseCoord();
 
@@ -281,22 +281,22 @@ public class Minesweep : Base2DGame
             }
         }
         else {
-            for( reel = 0; reel < 10; reel++ ) {
+            for( col = 0; col < 10; col++ ) {
                 for( row = 0; row < 10; row++ ) {
                     PhantomRect rTouchSelect = new PhantomRect( 0f, 0f, 0.05f, 0.08888889f );
-                    rTouchSelect.x = 0.2f + ( reel * 0.06f );
+                    rTouchSelect.x = 0.2f + ( col * 0.06f );
                     rTouchSelect.y = 0.025f + ( row * 0.095f );
 
-                    if( rTouchSelect.Contains( PhantomUtil.GetCurrentMouseCoord() ) && Input.GetMouseButtonUp( 0 ) && !bSpotHasBeenChosen[ reel, row ] ) {
-                        bSpotHasBeenChosen[ reel, row ] = true;
-                        if( bSpotHasBomb[ reel, row ] ) {
+                    if( rTouchSelect.Contains( PhantomUtil.GetCurrentMouseCoord() ) && Input.GetMouseButtonUp( 0 ) && !bSpotHasBeenChosen[ col, row ] ) {
+                        bSpotHasBeenChosen[ col, row ] = true;
+                        if( bSpotHasBomb[ col, row ] ) {
                             bShowingEndGamePopup = true;
                             m_pEndGamePopupSprite[ 0 ].QueueFade( PhantomUtil.PhantomGetTimeMS(), 0f, 1f, 1500f );
                         }
                         else {
-                            int     iNumberOfTouchingBombs = GetBombTouchCount( reel, row );
-                            m_pTileCounterSprite[ reel, row ].SetText( iNumberOfTouchingBombs.ToString() );
-                            m_pTileCounterSprite[ reel, row ].QueueFade( PhantomUtil.PhantomGetTimeMS(), 0f, 1f, 250 );
+                            int     iNumberOfTouchingBombs = GetBombTouchCount( col, row );
+                            m_pTileCounterSprite[ col, row ].SetText( iNumberOfTouchingBombs.ToString() );
+                            m_pTileCounterSprite[ col, row ].QueueFade( PhantomUtil.PhantomGetTimeMS(), 0f, 1f, 250 );
 
                             iNumberChosenSpots++;
                             if( ( iNumberChosenSpots + iNumberOfBombs ) == 100 ) {
@@ -316,38 +316,38 @@ public class Minesweep : Base2DGame
         m_pStartScreenTexture.DrawMid( 0.5f, 0.5f );
     }
 
-    public              int   GetBombTouchCount( int reel, int row )
+    public              int   GetBombTouchCount( int col, int row )
     {
         int count = 0;
 
         // look left
-        if( reel > 0 ) {
+        if( col > 0 ) {
             if( row > 0 )
-                if( bSpotHasBomb[ reel - 1, row - 1 ] == true ) count++;
+                if( bSpotHasBomb[ col - 1, row - 1 ] == true ) count++;
 
-            if( bSpotHasBomb[ reel - 1, row ] == true ) count++;
+            if( bSpotHasBomb[ col - 1, row ] == true ) count++;
 
             if( row < 9 )
-                if( bSpotHasBomb[ reel - 1, row + 1 ] == true ) count++;
+                if( bSpotHasBomb[ col - 1, row + 1 ] == true ) count++;
         }
 
         // look up
         if( row > 0 )
-            if( bSpotHasBomb[ reel, row - 1 ] == true ) count++;
+            if( bSpotHasBomb[ col, row - 1 ] == true ) count++;
 
         // look down
         if( row < 9 )
-            if( bSpotHasBomb[ reel, row + 1 ] == true ) count++;
+            if( bSpotHasBomb[ col, row + 1 ] == true ) count++;
 
         // look right
-        if( reel < 9 ) {
+        if( col < 9 ) {
             if( row > 0 )
-                if( bSpotHasBomb[ reel + 1, row - 1 ] == true ) count++;
+                if( bSpotHasBomb[ col + 1, row - 1 ] == true ) count++;
 
-            if( bSpotHasBomb[ reel + 1, row ] == true ) count++;
+            if( bSpotHasBomb[ col + 1, row ] == true ) count++;
 
             if( row < 9 )
-                if( bSpotHasBomb[ reel + 1, row + 1 ] == true ) count++;
+                if( bSpotHasBomb[ col + 1, row + 1 ] == true ) count++;
         }
         return count;
     }

@@ -157,7 +157,7 @@ public class Games3Tests
 		public int Score { get { return iPlayerScore; } }
 		public int Count { get { return iObjectType.Size(); } }
 		public int Kind(int i) { return iObjectType[i]; }
-		public PhantomRect Rect(int i) { return rObectRect[i]; }
+		public PhantomRect Rect(int i) { return rObjectRect[i]; }
 		public float NextAdd { get { return fNextAddTime; } }
 		public bool End { get { return bShowingEndScreen; } }
 	}

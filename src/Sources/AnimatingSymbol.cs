@@ -1,6 +1,6 @@
 public class AnimatingSymbol
 {
-  #region Records
+  #region Members
   private int startFrame;
   private int endFrame;
   private float fps; 
@@ -26,8 +26,8 @@ public class AnimatingSymbol
   {
     if (isAnimating)
     {
-      float timePerFrame = lastUpdateTime + (1000.0f / fps);
-      if (PhantomUtil.PhantomGetTimeMS() > timePerFrame)
+      float nextFrameTime = lastUpdateTime + (1000.0f / fps);
+      if (PhantomUtil.PhantomGetTimeMS() > nextFrameTime)
       {
         lastUpdateTime = PhantomUtil.PhantomGetTimeMS();
         currentFrame++;

@@ -1,6 +1,6 @@
 public class AnimatingTileMap
 {
-  #region Records
+  #region Members
   private int staticFrame;
   private int startFrame;
   private int endFrame;

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class AudioFade : MonoBehaviour
 {
-  #region Records
+  #region Members
   bool fadingOut;
   bool fadingIn;
   float desiredVol;

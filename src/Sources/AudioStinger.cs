@@ -3,7 +3,7 @@ using System.Collections;
 
 public class AudioStinger : MonoBehaviour 
 {
-  #region Records
+  #region Members
   public AudioClip stingerClip;
   public float bpm;//beats per minute
   #endregion

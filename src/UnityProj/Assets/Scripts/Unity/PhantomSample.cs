@@ -53,7 +53,7 @@ public class PhantomSample
 		m_iOriginalFadeOutVolume = 0;
 		m_iDestFadeInVolume = 0;
 		
-		m_iSampleType = (int)PHANTOM_SAMPLE_TYPE_SFX;
+		m_iSampleType = PHANTOM_SAMPLE_TYPE_SFX;
 		currentSounds.Add(this);
 	}
 	
@@ -110,7 +110,7 @@ public class PhantomSample
 
 	public void LoadSound(string filename)
 	{
-		LoadSound(filename, (int)PHANTOM_SAMPLE_TYPE_SFX);
+		LoadSound(filename, PHANTOM_SAMPLE_TYPE_SFX);
 	}
 	
 	public void LoadSound(string filename, int sampleType)
@@ -207,16 +207,16 @@ public class PhantomSample
 			
 			switch(m_iSampleType)
 			{
-			case (int)PHANTOM_SAMPLE_TYPE_SFX:
+			case PHANTOM_SAMPLE_TYPE_SFX:
 				typeDefault = sfxVolume;
 				break;
-			case (int)PHANTOM_SAMPLE_TYPE_MUSIC:
+			case PHANTOM_SAMPLE_TYPE_MUSIC:
 				typeDefault = musicVolume;
 				break;
-			case (int)PHANTOM_SAMPLE_TYPE_AMBIENT:
+			case PHANTOM_SAMPLE_TYPE_AMBIENT:
 				typeDefault = ambientVolume;
 				break;
-			case (int)PHANTOM_SAMPLE_TYPE_AMBIENT_MUSIC:
+			case PHANTOM_SAMPLE_TYPE_AMBIENT_MUSIC:
 				typeDefault = ambientMusicVolume;
 				break;
 			}
@@ -319,15 +319,15 @@ public class PhantomSample
 		if(audioSource == null || audioSource.clip == null)
 			return 44100;
 
-		float octaveRatio = 1.0594631f;
+		float semitoneRatio = 1.0594631f;
 		
 		if(toneOffset > 0)
 		{
-			return (int)(audioSource.clip.frequency*Mathf.Pow(octaveRatio,toneOffset));
+			return (int)(audioSource.clip.frequency*Mathf.Pow(semitoneRatio,toneOffset));
 		}
 		else
 		{
-			return (int)(audioSource.clip.frequency*Mathf.Pow(octaveRatio,toneOffset));
+			return (int)(audioSource.clip.frequency*Mathf.Pow(semitoneRatio,toneOffset));
 		}
 	}
 	
