@@ -73,11 +73,11 @@ public class Lumberjack : Base2DGame
 		m_pTreeSprite[0].SetMidPosition(0.2f, 0.4f);
 		m_pTreeSprite[1].SetMidPosition(0.8f, 0.4f);
 	
-		m_pPlayer1Texture[0] = new PhantomTexture(gfxPlayer1Anim, 0.4f, 0.7111111f, new PhantomRect(0.0f,0.0f,0.5f,1.0f));
-		m_pPlayer1Texture[1] = new PhantomTexture(gfxPlayer1Anim, 0.4f, 0.7111111f, new PhantomRect(0.5f,0.0f,0.5f,1.0f));
+		m_pPlayer1Texture[LEFT_STATE] = new PhantomTexture(gfxPlayer1Anim, 0.4f, 0.7111111f, new PhantomRect(0.0f,0.0f,0.5f,1.0f));
+		m_pPlayer1Texture[RIGHT_STATE] = new PhantomTexture(gfxPlayer1Anim, 0.4f, 0.7111111f, new PhantomRect(0.5f,0.0f,0.5f,1.0f));
 		
-		m_pPlayer2Texture[0] = new PhantomTexture(gfxPlayer2Anim, 0.4f, 0.7111111f, new PhantomRect(0.0f,0.0f,0.5f,1.0f));
-		m_pPlayer2Texture[1] = new PhantomTexture(gfxPlayer2Anim, 0.4f, 0.7111111f, new PhantomRect(0.5f,0.0f,0.5f,1.0f));
+		m_pPlayer2Texture[LEFT_STATE] = new PhantomTexture(gfxPlayer2Anim, 0.4f, 0.7111111f, new PhantomRect(0.0f,0.0f,0.5f,1.0f));
+		m_pPlayer2Texture[RIGHT_STATE] = new PhantomTexture(gfxPlayer2Anim, 0.4f, 0.7111111f, new PhantomRect(0.5f,0.0f,0.5f,1.0f));
 		
 		m_pTreeCounterSprite[0] = new PhantomSprite("0", m_pFontArial);
 		m_pTreeCounterSprite[1] = new PhantomSprite("0", m_pFontArial);
@@ -115,8 +115,7 @@ public class Lumberjack : Base2DGame
 			if(m_pGameTimerSprite.ActionsComplete() == true) {
 				iGameTimer--;
 				if(iGameTimer > 0) {
-					string strNum = (iGameTimer - 1) + "";
-					m_pGameTimerSprite.QueueChangeText(PhantomUtil.PhantomGetTimeMS() + 1000, strNum);
+					m_pGameTimerSprite.QueueChangeText(PhantomUtil.PhantomGetTimeMS() + 1000, (iGameTimer - 1) + "");
 				} else {
 					iGameTimer = 0;
 					bShowingWinPopup = true;

@@ -105,7 +105,7 @@ public class PhantomButton
 			if(buttonEventHandler != null)
 			{
 				ButtonEvent newEvent = new ButtonEvent();
-				newEvent.eventID = (int)(0);
+				newEvent.eventID = 0;
 				newEvent.p = mouseCoord;
 				buttonEventHandler(newEvent);
 			}
@@ -128,7 +128,7 @@ public class PhantomButton
 					if(buttonEventHandler != null)
 					{
 						ButtonEvent newEvent = new ButtonEvent();
-						newEvent.eventID = (int)(0);
+						newEvent.eventID = 0;
 						newEvent.p = mouseCoord;
 						buttonEventHandler(newEvent);
 					}

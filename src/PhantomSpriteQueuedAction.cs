@@ -74,7 +74,7 @@ public class PhantomSpriteQueuedAction {
 		endSampleVolume = 100;
 		
 		loopCount = 0;
-		framesInOneLoop = (int) (this.endFrame - this.startFrame);
+		framesInOneLoop = this.endFrame - this.startFrame;
 		loopFrameOffset = 0;
 		maxTileMapFrames = 0;
 		interpolateBackwards = false;

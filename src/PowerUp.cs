@@ -76,8 +76,7 @@ public class PowerUp : Base2DGame
     {
         if( bShowingStartScreen == false && bShowingWinPopup == false ) {
             if( m_pLightningSprite.ActionsComplete() ) {
-                float flightLineX = UnityEngine.Random.Range( 0f, 1f );
-                m_pLightningSprite.SetMidPosition( flightLineX, 0.4f );
+                m_pLightningSprite.SetMidPosition( UnityEngine.Random.Range( 0f, 1f ), 0.4f );
                 float fFadeTime = PhantomUtil.PhantomGetTimeMS();
                 int iFlashCount = UnityEngine.Random.Range( 4, 8 );
                 for( int i = 0; i < iFlashCount; i++ ) {
@@ -140,8 +139,7 @@ public class PowerUp : Base2DGame
                 fPowerLevel = 0f;
                 fPlayerXCoord = 0.5f;
 
-                float flightLineX = UnityEngine.Random.Range( 0f, 1f );
-                m_pLightningSprite.SetMidPosition( flightLineX, 0.4f );
+                m_pLightningSprite.SetMidPosition( UnityEngine.Random.Range( 0f, 1f ), 0.4f );
                 float fFadeTime = PhantomUtil.PhantomGetTimeMS();
                 int iFlashCount = UnityEngine.Random.Range( 4, 8 );
                 for( int i = 0; i < iFlashCount; i++ ) {

@@ -105,7 +105,6 @@ public class CircleofDeath : Base2DGame
 
     public CircleofDeath()
     {
-        return;
     }
 
     public override void Init()

@@ -330,7 +330,7 @@ public class PhantomSprite
 
     public void Update()
     {
-        PhantomSpriteQueuedAction action = new PhantomSpriteQueuedAction();
+        PhantomSpriteQueuedAction action;
 
         m_RenderTransform = m_BaseRenderTransform.Copy();
 
@@ -525,11 +525,11 @@ public class PhantomSprite
                     case PhantomSpriteQueuedActionTypes.FADE_OUT_SOUND:
                         if (action.bPauseSampleAfterFade)
                         {
-                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.PS_PAUSE_AFTER_FADE);
+                            action.sample.SetFadeOut(action.sampleFadeDuration, PhantomSample.PHANTOM_SAMPLE_DEFAULT_VOLUME, PhantomSample.PS_PAUSE_AFTER_FADE);
                         }
                         else
                         {
-                            action.sample.SetFadeOut(action.sampleFadeDuration, -1, PhantomSample.PS_STOP_AFTER_FADE);
+                            action.sample.SetFadeOut(action.sampleFadeDuration, PhantomSample.PHANTOM_SAMPLE_DEFAULT_VOLUME, PhantomSample.PS_STOP_AFTER_FADE);
                         }
                         break;
                     case PhantomSpriteQueuedActionTypes.CHANGE_TEXT:

@@ -65,6 +65,6 @@ public class Util
         if (temp == 3)
             return ret + "rd";
 
-        return ret = ret + "th";
+        return ret + "th";
     }
 }

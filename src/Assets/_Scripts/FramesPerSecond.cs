@@ -7,7 +7,7 @@ public class FramesPerSecond : UnityEngine.MonoBehaviour
 
     private void  Start()
     {
-        if (!(bool)(UnityEngine.Object)guiText)
+        if (!guiText)
         {
             print("FramesPerSecond needs a GUIText component!");
             enabled = false;
@@ -26,7 +26,7 @@ public class FramesPerSecond : UnityEngine.MonoBehaviour
         if (timeleft <= 0f)
         {
             // display two fractional digits (f2 format)
-            guiText.text = string.Empty + (accum/frames).ToString("f2");
+            guiText.text = (accum/frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0f;
             frames = 0f;

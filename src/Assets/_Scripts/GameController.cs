@@ -4,7 +4,7 @@ public class GameController : UnityEngine.MonoBehaviour
 	public PhantomGame myGame;
 	public GameRenderer gameRenderer;
 	
-	public float pauseTimestamp = (float) 0.0;
+	public float pauseTimestamp = 0.0f;
 	
 	public virtual void  Awake()
 	{
@@ -14,7 +14,7 @@ public class GameController : UnityEngine.MonoBehaviour
 	public virtual System.Collections.IEnumerator Start()
 	{
 		myGame = UnityEngine.GameObject.Find("ParentObject").GetComponent<PhantomGame>();
-		gameRenderer = (GameRenderer) UnityEngine.GameObject.Find("ParentObject").GetComponent<GameRenderer>();
+		gameRenderer = UnityEngine.GameObject.Find("ParentObject").GetComponent<GameRenderer>();
 		DrawUtils.SetGameRenderer(gameRenderer);
 		PhantomTexture.SetGameRenderer(gameRenderer);
 		
